@@ -1,0 +1,7 @@
+namespace galdelio.data {
+    public interface GameDataIOInterface {
+        void save(string xml);
+        string load();
+        void request_restore();
+    }
+}
