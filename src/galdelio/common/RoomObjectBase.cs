@@ -46,7 +46,7 @@ namespace galdelio.common
 		{
 			// angle is in degrees and converted to radians here. The result has length mag in the
 			// XY plane, turned from +x by angle.
-			Quaternion rotation = valtedor.FkMatrixUtil.rotation_z(angle * Mathf.Deg2Rad);
+			Matrix4x4 rotation = valtedor.FkMatrixUtil.rotation_z(angle * Mathf.Deg2Rad);
 			Vector3 axis = new Vector3(mag, 0, 0);
 			return rotation.MultiplyVector(axis);
 		}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using valretra;
 using galdelio.common;
 using galdelio.data;
 using galdelio.ui;

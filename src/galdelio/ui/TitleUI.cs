@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using valretra;
+using lanralin;
 using galdelio.entry;
 using galdelio.ads;
 using galdelio.data;
