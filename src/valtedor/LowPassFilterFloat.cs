@@ -31,7 +31,7 @@ namespace valtedor {
     public float update( float input ) {
       // Shifts the history back one step, dropping the oldest sample. This has to run before the
       // new input is written into slot 0.
-      for ( int i = 1; i < 4; ++i ) {
+      for ( int i = 3; i > 0; --i ) {
         m_inputs[i] = m_inputs[i - 1];
         m_outputs[i] = m_outputs[i - 1];
       }
