@@ -68,7 +68,7 @@ namespace UnityEngine
 
 		static bool is_serialized(FieldInfo f)
 		{
-			if(f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0) return false;
+			if(f.IsInitOnly) return false;
 			if(!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) return false;
 			return is_serializable_type(f.FieldType);
 		}
