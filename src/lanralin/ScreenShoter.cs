@@ -22,16 +22,22 @@ namespace lanralin
 
         public IEnumerator do_it(string prefix)
         {
-            yield return null;
+            yield return new WaitForEndOfFrame();
+            save_screen_shot(prefix, Screen.width, Screen.height);
         }
 
         public void save_screen_shot(string prefix, int width, int height)
         {
+            Texture2D texture = capture(width, height);
+            System.IO.File.WriteAllBytes(valretra.FkUnityUtil.get_app_data_path() + "/" + prefix + ".png", texture.EncodeToPNG());
         }
 
         private Texture2D capture(int width, int height)
         {
-            return null;
+            Texture2D texture = new Texture2D(width, height, TextureFormat.RGB24, false);
+            texture.ReadPixels(new Rect(0, 0, width, height), 0, 0);
+            texture.Apply();
+            return texture;
         }
     }
 }

@@ -36,6 +36,7 @@ namespace galdelio.common
 
 			galdelio.ads.Ads.touch_instance();
 			lanralin.ScreenFader.touch_instance();
+			lanralin.ScreenShoter.touch_instance();
 		}
 
 		public void OnApplicationFocus(bool focus)
