@@ -156,19 +156,10 @@ namespace UnityEngine
 		public AudioClip clip { get { return m_clip; } set { m_clip = value; } }
 		public float volume { get { return m_volume; } set { m_volume = Mathf.Clamp01(value); } }
 		public bool mute { get { return m_Mute; } set { m_Mute = value; } }
-		public bool isPlaying { get; private set; }
 
 		public void PlayOneShot(AudioClip clip) { report("one shot", clip, ""); }
-		public void PlayDelayed(float delay)
-		{
-			isPlaying = true;
-			report("play", m_clip, string.Format(" after {0:0.##} s", delay));
-		}
-		public void Stop()
-		{
-			isPlaying = false;
-			report("stop", m_clip, "");
-		}
+		public void PlayDelayed(float delay) { report("play", m_clip, string.Format(" after {0:0.##} s", delay)); }
+		public void Stop() { report("stop", m_clip, ""); }
 
 		void report(string what, AudioClip clip, string extra)
 		{

@@ -70,10 +70,7 @@ namespace UnityEngine
 		public static Vector4 zero { get { return new Vector4(0, 0, 0, 0); } }
 		public float magnitude { get { return Mathf.Sqrt(x * x + y * y + z * z + w * w); } }
 
-		public static Vector4 operator +(Vector4 a, Vector4 b) { return new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w); }
-		public static Vector4 operator -(Vector4 a, Vector4 b) { return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w); }
 		public static Vector4 operator *(Vector4 a, float s) { return new Vector4(a.x * s, a.y * s, a.z * s, a.w * s); }
-		public static Vector4 operator /(Vector4 a, float s) { return new Vector4(a.x / s, a.y / s, a.z / s, a.w / s); }
 	}
 
 	public struct Quaternion
@@ -120,10 +117,6 @@ namespace UnityEngine
 				a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
 				a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
 				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-		}
-		public static Vector3 operator *(Quaternion q, Vector3 v)
-		{
-			return Matrix4x4.Rotate(q).MultiplyVector(v);
 		}
 	}
 
@@ -211,7 +204,6 @@ namespace UnityEngine
 
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
 		public static implicit operator Color32(Color c)
 		{
@@ -247,7 +239,6 @@ namespace UnityEngine
 		public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
 		public Vector2 size { get { return new Vector2(width, height); } }
 		public Vector2 center { get { return new Vector2(x + width * 0.5f, y + height * 0.5f); } }
-		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
 	}
 
 	public static class Mathf

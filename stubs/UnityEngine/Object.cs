@@ -52,7 +52,6 @@ namespace UnityEngine
 
 		/// Deferred to the end of the frame.
 		public static void Destroy(Object obj) { Engine.destroy_later(obj); }
-		public static void Destroy(Object obj, float t) { Engine.destroy_later(obj); }
 		public static void DestroyObject(Object obj) { Engine.destroy_later(obj); }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.instantiate(original); }
@@ -88,7 +87,6 @@ namespace UnityEngine
 
 		public bool isStatic { get; set; }
 		public string tag { get; set; }
-		public int layer { get; set; }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
@@ -266,7 +264,5 @@ namespace UnityEngine
 		{
 			if(routine != null) routine.stop();
 		}
-
-		public void StopAllCoroutines() { Coroutine.stop_all(this); }
 	}
 }
