@@ -5,13 +5,13 @@ namespace player
 {
 	/// <summary>
 	/// Starts at the Splash scene and reads commands from standard input, one a line.
-	/// The save is kept in the folder given by --data (default: galdelio in the user's data folder).
+	/// The save is kept in the folder given by --data (default: kotatsu-cats in the user's data folder).
 	/// </summary>
 	public static class Program
 	{
 		public static int Main(string[] args)
 		{
-			string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "galdelio");
+			string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "kotatsu-cats");
 			for(int i = 0; i + 1 < args.Length; i++) {
 				if(args[i] == "--data") data = args[i + 1];
 			}

@@ -10,7 +10,7 @@ namespace tests
 	/// A fresh run of the player with its own save folder, driven by the player's own commands.
 	public abstract class PlayerTest : IDisposable
 	{
-		protected readonly string m_folder = Path.Combine(Path.GetTempPath(), "galdelio-tests", Guid.NewGuid().ToString("N"));
+		protected readonly string m_folder = Path.Combine(Path.GetTempPath(), "kotatsu-cats-tests", Guid.NewGuid().ToString("N"));
 
 		protected PlayerTest()
 		{

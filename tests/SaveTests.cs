@@ -9,7 +9,7 @@ namespace tests
 	/// The save kept through the Android save interface, on the device stand-in's file.
 	public class SaveTests
 	{
-		readonly string m_folder = Path.Combine(Path.GetTempPath(), "galdelio-tests", Guid.NewGuid().ToString("N"));
+		readonly string m_folder = Path.Combine(Path.GetTempPath(), "kotatsu-cats-tests", Guid.NewGuid().ToString("N"));
 
 		public SaveTests()
 		{

@@ -93,7 +93,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		static string m_persistentDataPath = Path.Combine(Path.GetTempPath(), "galdelio");
+		static string m_persistentDataPath = Path.Combine(Path.GetTempPath(), "kotatsu-cats");
 
 		/// Settable here, so that each run or test can keep its own folder.
 		public static string persistentDataPath
