@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using UnityEngine;
@@ -82,7 +81,7 @@ namespace player
 		static string with_target(string name, Func<GameObject, string> action)
 		{
 			GameObject first = null;
-			foreach(var go in active_objects()) {
+			foreach(var go in Engine.active_objects()) {
 				if(go.name != name) continue;
 				if(TouchInput.refuse(go) == null) return action(go);
 				if(first == null) first = go;
@@ -103,21 +102,6 @@ namespace player
 			return "set " + go.name + " to " + value;
 		}
 
-		static List<GameObject> active_objects()
-		{
-			var list = new List<GameObject>();
-			foreach(var root in Engine.roots.ToArray()) gather(root.transform, 0, list, null);
-			return list;
-		}
-
-		static void gather(Transform t, int depth, List<GameObject> list, List<int> depths)
-		{
-			if(!t.gameObject.activeInHierarchy) return;
-			list.Add(t.gameObject);
-			if(depths != null) depths.Add(depth);
-			for(int i = 0; i < t.childCount; i++) gather(t.GetChild(i), depth + 1, list, depths);
-		}
-
 		/// The screen as text: the scene, the fade, then what a person would see of each object.
 		public static string show()
 		{
@@ -125,11 +109,10 @@ namespace player
 			foreach(var c in GUI.drawn_colors) fade = Mathf.Max(fade, c.a);
 			var sb = new StringBuilder();
 			sb.AppendFormat(INV, "scene {0}, fade {1:0.00}", SceneManager.GetActiveScene().name, fade);
-			var list = new List<GameObject>();
-			var depths = new List<int>();
-			foreach(var root in Engine.roots.ToArray()) gather(root.transform, 0, list, depths);
-			for(int i = 0; i < list.Count; i++) {
-				sb.Append('\n').Append(' ', depths[i] * 2).Append(list[i].name).Append(describe(list[i]));
+			foreach(var go in Engine.active_objects()) {
+				int depth = 0;
+				for(var p = go.transform.parent; p != null; p = p.parent) depth++;
+				sb.Append('\n').Append(' ', depth * 2).Append(go.name).Append(describe(go));
 			}
 			return sb.ToString();
 		}

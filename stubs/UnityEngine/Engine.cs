@@ -91,7 +91,7 @@ namespace UnityEngine
 		}
 
 		/// Every active object in the world, in hierarchy order.
-		internal static List<GameObject> active_objects()
+		public static List<GameObject> active_objects()
 		{
 			var list = new List<GameObject>();
 			foreach(var root in m_roots.ToArray()) gather(root.transform, list);
