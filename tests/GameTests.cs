@@ -83,17 +83,10 @@ namespace tests
 
 		static int star(string key) { return BookDefList.instance.get_item(key).star; }
 
-		static IEnumerable<GameObject> tree(Transform t)
-		{
-			if(!t.gameObject.activeInHierarchy) yield break;
-			yield return t.gameObject;
-			for(int i = 0; i < t.childCount; i++) foreach(var go in tree(t.GetChild(i))) yield return go;
-		}
-
 		/// The active object of that name that is on screen (pagers keep their other pages beside it).
 		static GameObject seen(string name)
 		{
-			return Engine.roots.ToArray().SelectMany(r => tree(r.transform)).FirstOrDefault(go => go.name == name && TouchInput.on_screen(go));
+			return Engine.active_objects().FirstOrDefault(go => go.name == name && TouchInput.on_screen(go));
 		}
 
 		static string seen_text(string name) { return seen(name).GetComponent<Text>().text; }
