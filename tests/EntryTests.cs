@@ -20,13 +20,9 @@ namespace tests
 		const string AD_SHOWN = "Ad YOUR_AMOAD_SID: shown";
 		const string AD_HIDDEN = "Ad YOUR_AMOAD_SID: hidden";
 
-		static string scene { get { return SceneManager.GetActiveScene().name; } }
-
 		static bool on(string name) { return GameObject.Find(name) != null; }
 
 		static string text(string name) { return find<Text>(name).text; }
-
-		static bool input_on { get { return UnityEngine.Object.FindObjectOfType<EventSystem>().enabled; } }
 
 		static float fade { get { return GUI.drawn_colors.Select(c => c.a).DefaultIfEmpty(0f).Max(); } }
 

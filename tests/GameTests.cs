@@ -21,10 +21,6 @@ namespace tests
 		//--------------------------------------------------
 		// the way there
 		//--------------------------------------------------
-		static string scene() { return SceneManager.GetActiveScene().name; }
-
-		static bool input_on() { return UnityEngine.Object.FindObjectOfType<EventSystem>().enabled; }
-
 		/// Runs the game a tenth of a second at a time until done holds (the visit's waits depend on the real clock).
 		static void wait_until(Func<bool> done, float limit = 8f)
 		{
@@ -44,7 +40,7 @@ namespace tests
 		static void start_first_visit()
 		{
 			run("tap Start", "wait 1.5", "tap TutorialPager", "wait 0.5", "tap TutorialPager", "wait 0.5", "tap TutorialPager");
-			wait_until(() => scene() == "Game");
+			wait_until(() => scene == "Game");
 			run("wait 0.1");
 		}
 
@@ -53,7 +49,7 @@ namespace tests
 		{
 			int mark = Debug.lines.Count;
 			wait_until(() => { run("tap Kotatu"); return log_since(mark).Any(l => l.Contains("one shot se_kotatu")); });
-			wait_until(() => input_on() && GameObject.Find("Menu") != null);
+			wait_until(() => input_on && GameObject.Find("Menu") != null);
 		}
 
 		static void visit()
@@ -67,7 +63,7 @@ namespace tests
 		static void open_from_menu(string button, string form)
 		{
 			Assert.StartsWith("tapped", run("tap Menu", "wait 0.3", "tap " + button));
-			wait_until(() => input_on() && GameObject.Find(form) != null && GameObject.Find("MainMenu(Clone)") == null);
+			wait_until(() => input_on && GameObject.Find(form) != null && GameObject.Find("MainMenu(Clone)") == null);
 		}
 
 		static void set_debug(string spin, int value)
@@ -120,7 +116,7 @@ namespace tests
 			const int HOUR = 5, MONDAY = 1, ELAPSED = 7;
 			visit();
 			run("leave", "wait 0.5", "return");
-			wait_until(() => scene() == "Entry" && input_on());
+			wait_until(() => scene == "Entry" && input_on);
 			run("tap OpenDebug");
 			set_debug("Hour", HOUR);
 			set_debug("DayOfWeek", MONDAY);
@@ -128,7 +124,7 @@ namespace tests
 			run("tap DebugClose");
 			UnityEngine.Random.InitState(3);
 			run("tap Start");
-			wait_until(() => scene() == "Game");
+			wait_until(() => scene == "Game");
 			open_kotatu();
 
 			var cats = shown_cats().Select(h => CatDefList.instance.get_cat(h.get_cat_key())).ToArray();
@@ -226,14 +222,14 @@ namespace tests
 			visit();
 			var cat = shown_cats()[0];
 			Assert.Equal("tapped " + cat.name, run("tap " + cat.name));
-			wait_until(() => input_on() && GameObject.Find("DetailUI(Clone)") != null);
+			wait_until(() => input_on && GameObject.Find("DetailUI(Clone)") != null);
 			Assert.Equal(BookDefList.instance.get_item(cat.get_cat_key()).displayName, seen_text("DetailName"));
 			var room = UnityEngine.Object.FindObjectOfType<GameSceneMain>();
 			var suspended = typeof(GameSceneMain).GetField("m_suspended", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 			Assert.True((bool)suspended.GetValue(room));
 
 			run("tap DetailClose");
-			wait_until(() => input_on() && GameObject.Find("DetailUI(Clone)") == null);
+			wait_until(() => input_on && GameObject.Find("DetailUI(Clone)") == null);
 			Assert.False((bool)suspended.GetValue(room));
 			Assert.Equal("tapped " + cat.name, run("tap " + cat.name));
 		}
@@ -249,17 +245,17 @@ namespace tests
 			Assert.False(find<Button>("ButtonRoom").interactable);
 			Assert.True(find<Button>("ButtonBook").interactable);
 			run("tap MenuClose");
-			wait_until(() => input_on() && GameObject.Find("MainMenu(Clone)") == null);
+			wait_until(() => input_on && GameObject.Find("MainMenu(Clone)") == null);
 
 			open_from_menu("ButtonBook", "BookUI(Clone)");
 			run("tap BookMenu", "wait 0.3");
 			Assert.False(find<Button>("ButtonBook").interactable);
 			Assert.True(find<Button>("ButtonRoom").interactable);
 			run("tap ButtonRoom");
-			wait_until(() => input_on() && GameObject.Find("MainMenu(Clone)") == null);
+			wait_until(() => input_on && GameObject.Find("MainMenu(Clone)") == null);
 			Assert.Null(GameObject.Find("BookUI(Clone)"));
 			Assert.StartsWith("tapped", run("tap Menu", "wait 0.3", "tap ButtonTutorial"));
-			wait_until(() => input_on() && GameObject.Find("TutorialUI(Clone)") != null);
+			wait_until(() => input_on && GameObject.Find("TutorialUI(Clone)") != null);
 		}
 
 		//--------------------------------------------------
@@ -296,7 +292,7 @@ namespace tests
 			Assert.Equal(1, current.number);
 
 			run("tap Item" + met[1]);
-			wait_until(() => input_on() && GameObject.Find("DetailUI(Clone)") != null);
+			wait_until(() => input_on && GameObject.Find("DetailUI(Clone)") != null);
 			Assert.Equal(BookDefList.instance.get_item(met[1]).displayName, seen_text("DetailName"));
 			run("swipe DetailPager -600", "wait 0.5");
 			Assert.Equal(BookDefList.instance.get_item(met[2]).displayName, seen_text("DetailName"));
@@ -317,7 +313,7 @@ namespace tests
 			Assert.True(find<AudioSource>("Se").mute);
 
 			run("tap SettingsMenu", "wait 0.3", "tap ButtonRoom");
-			wait_until(() => input_on() && GameObject.Find("SettingsUI(Clone)") == null);
+			wait_until(() => input_on && GameObject.Find("SettingsUI(Clone)") == null);
 			Commands.start(m_folder);
 			Assert.Equal(0.5f, GameDataManager.instance.preferences.get_audio_volume("bgm").volume, 3);
 			Assert.True(GameDataManager.instance.preferences.get_audio_volume("se").mute);
@@ -345,8 +341,8 @@ namespace tests
 			to_title();
 			start_first_visit();
 			run("leave", "wait 0.5", "return");
-			Assert.Equal("Entry", scene());
-			wait_until(() => input_on() && GameObject.Find("Start") != null);
+			Assert.Equal("Entry", scene);
+			wait_until(() => input_on && GameObject.Find("Start") != null);
 			// The visit time is saved at once, the encounters only once the cats are shown.
 			Assert.NotEqual(0L, GameDataManager.instance.playData.lastSpawnDate);
 			Assert.All(CatDefList.instance.get_keys(), k => Assert.Equal(0, GameDataManager.instance.get_encount_times(k)));

@@ -40,6 +40,10 @@ namespace tests
 			run("wait 2.5", "tap WhatsNewClose", "wait 1");
 		}
 
+		protected static string scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
+
+		protected static bool input_on { get { return UnityEngine.Object.FindObjectOfType<UnityEngine.EventSystems.EventSystem>().enabled; } }
+
 		protected static T find<T>(string name) where T : Component
 		{
 			var go = GameObject.Find(name);
