@@ -75,9 +75,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// The world's root objects, the kept ones included.
-		public static List<GameObject> roots { get { return m_roots; } }
-
 		internal static void add_root(GameObject go)
 		{
 			go.in_world = true;
