@@ -134,16 +134,23 @@ namespace tests
 			Assert.Contains(cats, c => c.get_spawn_probability(HOUR, MONDAY, 0) == 0);
 		}
 
-		[Fact]
-		public void unmet_five_star_cat_dresses_fusuma_in_gold()
+		/// A visit with the debug cat count at its top, from the title, the debug panel's extra taps first.
+		static void start_visit_of_ten(params string[] debugTaps)
 		{
 			to_title();
 			run("tap OpenDebug");
+			run(debugTaps);
 			set_debug("Spawn", 10);
 			run("tap DebugClose");
-			// This seed brings the 5-star cat among the six (checked at the end, once all are shown).
+			// This seed brings the 5-star cat among the six (checked once all are shown).
 			UnityEngine.Random.InitState(1);
 			start_first_visit();
+		}
+
+		[Fact]
+		public void unmet_five_star_cat_dresses_fusuma_in_gold()
+		{
+			start_visit_of_ten();
 			Assert.Equal("fusuma_l_hi", sprite_of("fusumaLeft"));
 			Assert.Equal("fusuma_r_hi", sprite_of("fusumaRight"));
 			Assert.NotNull(GameObject.Find("FusumaFxGold0"));
@@ -158,12 +165,7 @@ namespace tests
 		[Fact]
 		public void five_star_cat_met_before_leaves_fusuma_plain()
 		{
-			to_title();
-			run("tap OpenDebug", "tap BookFullOpen");
-			set_debug("Spawn", 10);
-			run("tap DebugClose");
-			UnityEngine.Random.InitState(1);
-			start_first_visit();
+			start_visit_of_ten("tap BookFullOpen");
 			Assert.Equal("fusuma_l", sprite_of("fusumaLeft"));
 			Assert.Equal("fusuma_r", sprite_of("fusumaRight"));
 			Assert.Null(GameObject.Find("FusumaFxGold0"));
