@@ -58,13 +58,35 @@ namespace tests
 			Assert.Contains("<SaveData", File.ReadAllText(device_file));
 		}
 
+		/// A failed read is no broken save: the stored one is kept for the next run.
 		[Fact]
-		public void file_io_writes_and_reads_back()
+		public void a_save_that_cannot_be_read_now_is_kept()
 		{
-			var io = new GameDataIO();
-			Assert.ThrowsAny<IOException>(() => io.load());
-			io.save("<SaveData />");
-			Assert.Equal("<SaveData />", io.load());
+			GameDataManager.instance.playData.tutorialVersion = 1;
+			GameDataManager.instance.save();
+
+			using(new FileStream(device_file, FileMode.Open, FileAccess.Read, FileShare.None)) {
+				Assert.ThrowsAny<Exception>(() => next_run());
+			}
+			Assert.Equal(1, next_run().playData.tutorialVersion);
+		}
+
+		/// Off Android the save is the file save.xml, written fresh when missing.
+		[Fact]
+		public void other_platforms_keep_the_save_in_a_file()
+		{
+			Application.platform = RuntimePlatform.IPhonePlayer;
+			try {
+				var data = GameDataManager.instance;
+				Assert.True(File.Exists(GameDataManager.DATA_PATH));
+				data.add_encount("cat01", 42L);
+				data.save();
+				Assert.Equal(1, next_run().get_encount_times("cat01"));
+				Assert.False(File.Exists(device_file));
+			}
+			finally {
+				Application.platform = RuntimePlatform.Android;
+			}
 		}
 	}
 }

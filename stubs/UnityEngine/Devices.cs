@@ -91,8 +91,13 @@ namespace UnityEngine
 		internal static void reset() { m_down.Clear(); }
 	}
 
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
+
 	public static class Application
 	{
+		/// The stand-in is an Android device; a test may set another platform.
+		public static RuntimePlatform platform = RuntimePlatform.Android;
+
 		static string m_persistentDataPath = Path.Combine(Path.GetTempPath(), "kotatsu-cats");
 
 		/// Settable here, so that each run or test can keep its own folder.

@@ -23,7 +23,7 @@ namespace galdelio.data {
 
 		/** コンストラクタ */
 		public GameDataManager() {
-			m_dataIO = new GameDataIOAndroid();
+			m_dataIO = Application.platform == RuntimePlatform.Android ? (GameDataIOInterface)new GameDataIOAndroid() : new GameDataIO();
 			// Loading runs in the constructor, so the data is ready as soon as the singleton
 			// exists.
 			load(true);
@@ -49,9 +49,11 @@ namespace galdelio.data {
 				} else {
 					throw new Exception();
 				}
-			} catch(Exception) {
-				// Any exception, malformed XML included, discards all progress and writes fresh
-				// defaults.
+			} catch(Exception e) {
+				// A failed read (an I/O or Java bridge error other than a missing file) is passed on,
+				// so the stored save is not overwritten. A missing or malformed save discards all
+				// progress and writes fresh defaults.
+				if((e is IOException && !(e is FileNotFoundException)) || e is AndroidJavaException) throw;
 				reset_data();
 				if(restoreIfFailed) {
 					// Only the first load requests a restore. on_restore passes false, so a failed
