@@ -147,6 +147,28 @@ namespace tests
 		}
 
 		[Fact]
+		public void quaternion_ln_inverts_exp()
+		{
+			var v = new Quaternion(0.3f, -0.2f, 0.5f, 0f);
+			var back = FkQuaternionUtil.ln(FkQuaternionUtil.exp(v));
+			assert_near(new Vector3(v.x, v.y, v.z), new Vector3(back.x, back.y, back.z));
+		}
+
+		/// As after a scene reload: the cached EventSystem is gone and the new one is found.
+		[Fact]
+		public void cached_object_is_found_again_once_destroyed()
+		{
+			Engine.reset();
+			var first = new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+			UnityEngine.EventSystems.EventSystem cached = null;
+			Assert.Same(first, FkUnityUtil.get_cached_object(ref cached));
+			UnityEngine.Object.Destroy(first.gameObject);
+			Engine.run_frame();
+			var second = new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+			Assert.Same(second, FkUnityUtil.get_cached_object(ref cached));
+		}
+
+		[Fact]
 		public void calc_vector_has_length_and_angle()
 		{
 			assert_near(new Vector3(0, 2, 0), RoomObjectBase.calc_vector(2f, 90f));

@@ -189,10 +189,9 @@ namespace valretra
         /// </summary>
         private static ObjectType get_cached_object_impl<ObjectType>(ref ObjectType cachedObject, Func<ObjectType> finder)
         {
-            // A destroyed UnityEngine.Object compares equal to null here only through Unity's
-            // overload, which this generic comparison does not use. A destroyed cache entry may
-            // therefore be kept.
-            if (cachedObject == null)
+            // This generic comparison does not use Unity's == overload, so a destroyed
+            // UnityEngine.Object is caught by its Equals(null) and found again.
+            if (cachedObject == null || cachedObject.Equals(null))
             {
                 // find first object
                 cachedObject = finder();

@@ -348,7 +348,7 @@ namespace valtedor
 		public static Quaternion ln(Quaternion q)
 		{
 			var length = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z);
-			var t = Mathf.Atan2(length, q.w);
+			var t = ValteDorUtil.near_zero(length) ? 0.0f : Mathf.Atan2(length, q.w) / length;
 			return new Quaternion(q.x * t,  q.y * t,  q.z * t,  0);
 		}
 		
