@@ -319,9 +319,9 @@ namespace lanralin
                 m_onSnapping = true;
 
                 float x0 = get_page_pos(m_currentPage);
-                // The target is one full page width away. This target ignores m_pageOffset, while
-                // set_page_pos spaces pages by width plus offset.
-                float xt = get_page_width(m_currentPage) * dir;
+                // The target is one page width plus m_pageOffset away, where set_page_pos spaces
+                // the neighbour.
+                float xt = (get_page_width(m_currentPage) + m_pageOffset) * dir;
 
                 StartCoroutine(snap_impl(dir, v0, x0, xt));
             }

@@ -110,7 +110,7 @@ namespace galdelio.ui
                 m_imageRenderer.load_texture(bookDef, true);
                 // The undiscovered silhouette is tinted orange.
                 m_imageRenderer.color = new Color32(255, 175, 65, 255);
-                m_bg.sprite = m_spriteBgKnown;
+                m_bg.sprite = m_spriteBgUnknown;
                 m_frame.sprite = m_spriteFrameUnknown;
                 m_nameText.text = "? ? ?";
                 // An undiscovered entry cannot open the detail screen.
