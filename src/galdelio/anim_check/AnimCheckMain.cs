@@ -9,7 +9,7 @@ using galdelio.game;
 namespace galdelio.anim_check
 {
 	/**
-	 * @brrief アニメーション確認メイン
+	 * @brief アニメーション確認メイン
 	 */
 	public class AnimCheckMain : MonoBehaviour
 	{
@@ -46,9 +46,9 @@ namespace galdelio.anim_check
 		/**
 		 * @brief 猫の切り替え
 		 */
-		private void change_cat(int arg)
+		private void change_cat(int delta)
 		{
-			m_cur = valtedor.ValteDorUtil.clamp(m_cur + arg, 0, m_spriteFolders.Length);
+			m_cur = valtedor.ValteDorUtil.clamp(m_cur + delta, 0, m_spriteFolders.Length);
 			load_cat();
 		}
 		
@@ -68,29 +68,29 @@ namespace galdelio.anim_check
 		private void load_cat()
 		{
 			// 一旦全てのスプライトを破棄
-			RoomCatHolder[] rats = GetComponentsInChildren<RoomCatHolder>();
+			RoomCatHolder[] holders = GetComponentsInChildren<RoomCatHolder>();
 			// Every holder is cleared first. Holders past the pose count get no new sprite and
 			// would otherwise keep the previous cat's.
-			foreach(var rat in rats)
+			foreach(var holder in holders)
 			{
-				rat.destroy_sprite();
+				holder.destroy_sprite();
 			}
 
 			string dir = m_spriteFolders[m_cur];
 			string[] pauses = valretra.FkSingleton<CatPauseInfoList>.instance.get_pause_info(dir).pauses;
 			
 			// ランダムに並び替える
-			valretra.FkUtil.random_shuffle(rats);
+			valretra.FkUtil.random_shuffle(holders);
 			
 			// Holders were shuffled, so each load puts poses on random holders. With more poses
 			// than holders, the extra poses are not shown.
-			int ct = 0;
-			foreach(var rat in rats)
+			int index = 0;
+			foreach(var holder in holders)
 			{
-				if(ct >= pauses.Length) break;
+				if(index >= pauses.Length) break;
 				
-				rat.load_sprite_from_resources(RoomObjectBase.RES_ROOM_CAT + "/" + dir, pauses[ct]);
-				ct++;
+				holder.load_sprite_from_resources(RoomObjectBase.RES_ROOM_CAT + "/" + dir, pauses[index]);
+				index++;
 			}
 			
 			m_catLabel.text = dir;

@@ -82,13 +82,13 @@ namespace galdelio.cat_viewer
 		/**
 		 * @brief 猫の切り替え
 		 */
-		private void change_cat(int arg)
+		private void change_cat(int delta)
 		{
 			// Reset because the next cat may have fewer poses than the current index.
 			m_pause = 0;
 			// Wraps in both directions. C# % keeps the sign, so with 5 cats 0 - 1 gives -1,
 			// corrected to 4, and 4 + 1 gives 0.
-			m_cat = (m_cat + arg) % m_keys.Length;
+			m_cat = (m_cat + delta) % m_keys.Length;
 			if(m_cat < 0) m_cat = m_keys.Length + m_cat;
 			load_cat();
 		}
@@ -96,11 +96,11 @@ namespace galdelio.cat_viewer
 		/**
 		 * @brief ポーズの切り替え
 		 */
-		private void change_pause(int arg)
+		private void change_pause(int delta)
 		{
 			// The range is kept by update_button_state, which disables the pose buttons at either
 			// end.
-			m_pause += arg;
+			m_pause += delta;
 			load_cat();
 		}
 

@@ -14,7 +14,7 @@ namespace galdelio.data
 		
 		public CatDefList()
 		{
-			List<data.CatGameObjDef> catDefs = valretra.FkUnityUtil.deserialize_from_resource<List<data.CatGameObjDef>>("Xml/cat_def");
+			List<CatGameObjDef> catDefs = valretra.FkUnityUtil.deserialize_from_resource<List<CatGameObjDef>>("Xml/cat_def");
 			m_catDefs = new Dictionary<string, CatGameObjDef>(catDefs.Count);
 			foreach(var def in catDefs)
 			{

@@ -21,37 +21,36 @@ namespace galdelio.data {
 
         /** 出現確率を求める */
         public float get_spawn_probability(DateTime timeNow, int elapsedMinutes) {
-            int h_ = Mathf.Clamp(timeNow.Hour, 0, 24);
-            int d_ = (int)timeNow.DayOfWeek;
+            int hour = Mathf.Clamp(timeNow.Hour, 0, 24);
+            int dow = (int)timeNow.DayOfWeek;
             // Ten-minute buckets, so 35 minutes gives bucket 3. Anything past the last of the 8
             // entries is clamped to index 7 below.
-            int k_ = elapsedMinutes / 10;
+            int elapsed = elapsedMinutes / 10;
 
             // A debug override of zero or more replaces the value taken from the clock.
             if(ui.DebugUI.forceHour >= 0) {
-                h_ = ui.DebugUI.forceHour;
+                hour = ui.DebugUI.forceHour;
             }
 
             if(ui.DebugUI.forceElapsed >= 0) {
-                k_ = ui.DebugUI.forceElapsed;
+                elapsed = ui.DebugUI.forceElapsed;
             }
 
             if(ui.DebugUI.forceDOW >= 0) {
-                d_ = ui.DebugUI.forceDOW;
+                dow = ui.DebugUI.forceDOW;
             }
 
             // The clamp runs after the overrides, so a forced elapsed value is also kept inside
             // the table.
-            k_ = Mathf.Clamp(k_, 0, elapsedTable.Length - 1);
-            return get_spawn_probability(h_, d_, k_);
+            elapsed = Mathf.Clamp(elapsed, 0, elapsedTable.Length - 1);
+            return get_spawn_probability(hour, dow, elapsed);
         }
         
         /** 出現確率を求める */
         public float get_spawn_probability(int hour, int dow, int elapsed) {
             // This is the product of three percentages. For example 50, 80 and 100 give 0.5 * 0.8
             // * 1.0 = 0.4. A zero in any table makes the result zero for that slot.
-            float p = ((timeTable[hour] * 0.01f) * (dayOfWeekTable[dow] * 0.01f) * (elapsedTable[elapsed] * 0.01f));
-            return p;
+            return ((timeTable[hour] * 0.01f) * (dayOfWeekTable[dow] * 0.01f) * (elapsedTable[elapsed] * 0.01f));
         }
     }
 }

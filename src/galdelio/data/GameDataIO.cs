@@ -26,8 +26,7 @@ namespace galdelio.data {
             // failed load and resets.
             using(FileStream fs = new FileStream(GameDataManager.DATA_PATH, FileMode.Open)) {
                 using(StreamReader sr = new StreamReader(fs)) {
-                    string str = sr.ReadToEnd();
-                    return str;
+                    return sr.ReadToEnd();
                 }
             }
         }

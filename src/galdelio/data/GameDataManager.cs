@@ -79,8 +79,8 @@ namespace galdelio.data {
 			byte[] byteArray = memoryStream.ToArray();
 
 			// The first 3 bytes are the UTF-8 preamble that StreamWriter writes for Encoding.UTF8.
-			string str = Encoding.UTF8.GetString(byteArray, 3, byteArray.Length - 3); // BOMを除外
-			m_dataIO.save(str);
+			string xml = Encoding.UTF8.GetString(byteArray, 3, byteArray.Length - 3); // BOMを除外
+			m_dataIO.save(xml);
 		}
 
 		/** 復元時呼び出し */

@@ -131,7 +131,7 @@ namespace galdelio.game {
       var elapsed = ( endT - startT );
       // The time spent spawning counts against the wait. For example, 0.5s minus 0.2s of spawning
       // leaves 0.3s.
-      wait -= ( float )elapsed;
+      wait -= elapsed;
       if ( wait > 0f ) {
         yield return new WaitForSeconds( wait );
       } else {

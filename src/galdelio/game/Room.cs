@@ -156,8 +156,8 @@ namespace galdelio.game {
       m_fusumaLeft.set_position( -x, y );
       m_fusumaRight.set_position( +x, y );
 
-      float si = ValteDorUtil.lerp( INITIAL_ROOM_SCALE, 1, t );
-      transform.localScale = new Vector3( si, si, 1 );
+      float scale = ValteDorUtil.lerp( INITIAL_ROOM_SCALE, 1, t );
+      transform.localScale = new Vector3( scale, scale, 1 );
     }
   }
 }

@@ -80,8 +80,7 @@ namespace galdelio.game {
       var cats = new List<CatGameObjDef>( 20 );
 
       var nowLocal = DateTime.Now;
-      // lastSpawnDate was already overwritten in main by the time this runs, and main calls this
-      // before that save.
+      // main overwrites lastSpawnDate only after this runs, so this reads the previous visit.
       var prevLocal = FkUtil.serial_to_date_time( GameDataManager.instance.playData.lastSpawnDate ).ToLocalTime();
       var diffTime = nowLocal - prevLocal;
       foreach ( var c in catAll ) {
@@ -104,11 +103,11 @@ namespace galdelio.game {
 
     List<CatGameObjDef> spawn_cats_list_for_first_play() {
       // The first visit gives up to 3 cats with 1 star or less. If fewer qualify, fewer appear.
-      int NUM = 3;
+      int remaining = 3;
       var catAll = CatDefList.instance.get_cats();
 
       //出現する猫
-      var cats = new List<CatGameObjDef>( NUM );
+      var cats = new List<CatGameObjDef>( remaining );
 
       // Shuffles the list returned by get_cats in place.
       FkUtil.random_shuffle( catAll );
@@ -117,8 +116,8 @@ namespace galdelio.game {
         //猫のレア度を確認、これより低いレア度の場合のみ
         if ( BookDefList.instance.get_item( c.key ).star <= 1 ) {
           cats.Add( c );
-          --NUM;
-          if ( NUM <= 0 ) {
+          --remaining;
+          if ( remaining <= 0 ) {
             break;
           }
         }

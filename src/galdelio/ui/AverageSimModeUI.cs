@@ -33,8 +33,8 @@ namespace galdelio.ui {
             var cats = FkSingleton<CatDefList>.instance.get_cats();
             // The table count comes from the first cat, so every cat is assumed to have the same
             // number of tables and the list must not be empty.
-            int num = cats[0].elapsedTable.Length;
-            m_counter = new int[num];
+            int tables = cats[0].elapsedTable.Length;
+            m_counter = new int[tables];
             m_totalTries = 0;
             update_display();
         }

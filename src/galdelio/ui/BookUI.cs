@@ -109,7 +109,7 @@ namespace galdelio.ui
             // Capacity is set to the full list size, the most that can be discovered.
             List<BookDef> encounts = new List<BookDef>( catList.num_of_items());
             // Stays 0 if the clicked entry is not among the discovered ones.
-            int found = 0;
+            int foundIndex = 0;
             for(int i = 0; i < catList.num_of_items(); i++) {
                 BookDef itemDef = catList.get_item(i);
                 if(itemDef.key != null && GameDataManager.instance.get_encount_times(itemDef.key) > 0) {
@@ -118,7 +118,7 @@ namespace galdelio.ui
                         // This is the index in the discovered list, not in the full list. If the
                         // clicked entry is the third discovered one, it is 2 even when its
                         // full-list index is 7.
-                        found = encounts.Count;
+                        foundIndex = encounts.Count;
                     }
 
                     encounts.Add(itemDef);
@@ -129,7 +129,7 @@ namespace galdelio.ui
             var detailForm = UIFormBase.instantiate_form(m_detailUI).GetComponent<DetailUI>();
 
             // 図鑑詳細を開く
-            detailForm.open(this, encounts, found);
+            detailForm.open(this, encounts, foundIndex);
         }
     }
 }
