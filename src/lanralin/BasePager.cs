@@ -104,11 +104,11 @@ namespace lanralin
 
             // Instantiation is spread across frames, one clone per frame.
             yield return null;
-            m_prevPage = Instantiate(m_currentPage) as PageType;
+            m_prevPage = Instantiate(m_currentPage);
             m_prevPage.transform.SetParent(m_currentPage.parentRectTransform, false);
 
             yield return null;
-            m_nextPage = Instantiate(m_currentPage) as PageType;
+            m_nextPage = Instantiate(m_currentPage);
             m_nextPage.transform.SetParent(m_currentPage.parentRectTransform, false);
 
             set_page_pos(0f);

@@ -15,12 +15,12 @@ namespace lanralin
             if (Input.GetKeyDown(KeyCode.F5))
             {
                 StartCoroutine(
-                    do_it(string.Format("ss{0:00}", m_count++))
+                    save_screen_shot_at_frame_end(string.Format("ss{0:00}", m_count++))
                     );
             }
         }
 
-        public IEnumerator do_it(string prefix)
+        public IEnumerator save_screen_shot_at_frame_end(string prefix)
         {
             yield return new WaitForEndOfFrame();
             save_screen_shot(prefix, Screen.width, Screen.height);

@@ -15,12 +15,12 @@ namespace valretra
 
         void Start()
         {
-            Animator com = GetComponent<Animator>();
-            if (com != null)
+            Animator animator = GetComponent<Animator>();
+            if (animator != null)
             {
                 // Starts the state named "anim" at a random normalized time, so identical objects
                 // fall out of sync.
-                com.Play("anim", -1, UnityEngine.Random.Range(m_rangeMin, m_rangeMax));
+                animator.Play("anim", -1, UnityEngine.Random.Range(m_rangeMin, m_rangeMax));
             }
         }
     }

@@ -40,7 +40,7 @@ namespace valretra
         {
             // The path is folder joined with "/" and name. A missing prefab makes the Instantiate
             // call fail.
-            return GameObject.Instantiate(Resources.Load<GameObject>(folder + "/" + name)) as GameObject;
+            return GameObject.Instantiate(Resources.Load<GameObject>(folder + "/" + name));
         }
 
         /// <summary>

@@ -58,30 +58,30 @@ namespace valtedor
 		/// </summary>
 		public static Matrix4x4 rotation_x(float x)
 		{
-			float y = Mathf.Sin(x);
-			float z = Mathf.Cos(x);
+			float sin = Mathf.Sin(x);
+			float cos = Mathf.Cos(x);
 			return ctor(1, 0, 0, 0,
-			            0, z,-y, 0,
-			            0, y, z, 0,
+			            0, cos,-sin, 0,
+			            0, sin, cos, 0,
 			            0, 0, 0, 1);
 		}
 		public static Matrix4x4 rotation_y(float y)
 		{
-			float x = Mathf.Sin(y);
-			float z = Mathf.Cos(y);
+			float sin = Mathf.Sin(y);
+			float cos = Mathf.Cos(y);
 			return ctor(
-				z, 0, x, 0,
+				cos, 0, sin, 0,
 				0, 1, 0, 0,
-				-x, 0, z, 0,
+				-sin, 0, cos, 0,
 				0, 0, 0, 1);
 		}
 		public static Matrix4x4 rotation_z(float z)
 		{
-			float x = Mathf.Sin(z);
-			float y = Mathf.Cos(z);
+			float sin = Mathf.Sin(z);
+			float cos = Mathf.Cos(z);
 			return ctor(
-				y,-x, 0, 0,
-				x, y, 0, 0,
+				cos,-sin, 0, 0,
+				sin, cos, 0, 0,
 				0, 0, 1, 0,
 				0, 0, 0, 1);
 		}
@@ -124,20 +124,20 @@ namespace valtedor
 		}
 		/// <summary>
 		/// axis must be unit length, because the terms assume x0² + y0² + z0² = 1. Any other length
-		/// also scales and shears the result. z holds 1 - cos(rot).
+		/// also scales and shears the result.
 		/// </summary>
 		public static Matrix4x4 rotation_axis(Vector3 axis, float rot)
 		{
-			float x = Mathf.Sin(rot);
-			float y = Mathf.Cos(rot);
-			float z = 1.0f - y;
+			float sin = Mathf.Sin(rot);
+			float cos = Mathf.Cos(rot);
+			float oneMinusCos = 1.0f - cos;
 			float x0 = axis.x;
 			float y0 = axis.y;
 			float z0 = axis.z;
 			return ctor(
-				x0*x0*z + y,    y0*x0*z - z0*x, z0*x0*z + y0*x, 0,
-				x0*y0*z + z0*x, y0*y0*z + y,    z0*y0*z - x0*x, 0,
-				x0*z0*z - y0*x, y0*z0*z + x0*x, z0*z0*z + y,    0,
+				x0*x0*oneMinusCos + cos,    y0*x0*oneMinusCos - z0*sin, z0*x0*oneMinusCos + y0*sin, 0,
+				x0*y0*oneMinusCos + z0*sin, y0*y0*oneMinusCos + cos,    z0*y0*oneMinusCos - x0*sin, 0,
+				x0*z0*oneMinusCos - y0*sin, y0*z0*oneMinusCos + x0*sin, z0*z0*oneMinusCos + cos,    0,
 				0,              0,              0,              1);
 		}
 		

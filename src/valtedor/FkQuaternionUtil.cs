@@ -130,8 +130,8 @@ namespace valtedor
 		{
 			// Dividing by the squared length lets non-unit q work too. For unit q the result
 			// equals the conjugate.
-			float len = square_length(q);
-			return mul(conjugate(q), 1.0f / len);
+			float squareLen = square_length(q);
+			return mul(conjugate(q), 1.0f / squareLen);
 		}
 		
 		// ------------------------------

@@ -44,14 +44,14 @@ namespace valtedor
 			// zero even when min > 0, since it has no direction. With (3, 4, 0) and max = 2, the
 			// result is (1.2, 1.6, 0).
 			float length;
-			var v2 = normalize_zc(v, out length);
+			var dir = normalize_zc(v, out length);
 			if (length == 0.0f) {
 				return Vector3.zero;
 			}
 			if (length > max) {
-				return v2 * max;
+				return dir * max;
 			} else if (length < min) {
-				return v2 * min;
+				return dir * min;
 			}
 			return v;
 		}
@@ -60,12 +60,12 @@ namespace valtedor
 		{
 			// Upper bound only; short vectors pass through unchanged.
 			float length;
-			var v2 = normalize_zc(v, out length);
+			var dir = normalize_zc(v, out length);
 			if (length == 0.0f) {
 				return Vector3.zero;
 			}
 			if (length > max) {
-				return v2 * max;
+				return dir * max;
 			}
 			return v;
 		}

@@ -61,8 +61,8 @@ namespace valtedor {
       velocityLimit = vLimit;
     }
 
-    public SmoothStepDegree( float initalValue, float s, float limit ) : this( s, limit ) {
-      reset( initalValue );
+    public SmoothStepDegree( float initialValue, float s, float limit ) : this( s, limit ) {
+      reset( initialValue );
     }
 
     public void reset() {

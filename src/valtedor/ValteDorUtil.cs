@@ -127,10 +127,8 @@ namespace valtedor
             float rand_2 = UnityEngine.Random.Range(eta, 1f);
 
             // Produces standard normal samples: mean 0, variance 1.
-            float n = Mathf.Sqrt(-2f * Mathf.Log(rand_1))
+            return Mathf.Sqrt(-2f * Mathf.Log(rand_1))
                 * Mathf.Sin(Mathf.PI * 2f * rand_2);
-
-            return n;
         }
         public static float random_normal(float mean, float sd)
         {
