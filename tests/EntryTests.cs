@@ -14,7 +14,7 @@ using Xunit;
 
 namespace tests
 {
-	/// The jobs as a player runs them from the start, each on a fresh save folder.
+	/// The screens as a player runs them from the start, each on a fresh save folder.
 	public class EntryTests : PlayerTest
 	{
 		const string AD_SHOWN = "Ad YOUR_AMOAD_SID: shown";

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace tests
 {
-	/// The jobs of shared/jobs.md as a player does them: the visit, the room, the menu and its forms.
+	/// The game as a player plays it: the visit, the room, the menu and its forms.
 	public class GameTests : PlayerTest
 	{
 		//--------------------------------------------------
@@ -90,7 +90,7 @@ namespace tests
 		static string sprite_of(string holder) { return GameObject.Find(holder).GetComponentInChildren<SpriteRenderer>().sprite.name; }
 
 		//--------------------------------------------------
-		// job 4: a visit
+		// a visit
 		//--------------------------------------------------
 		[Fact]
 		public void first_visit_shows_up_to_three_common_cats_and_saves_them()
@@ -216,7 +216,7 @@ namespace tests
 		}
 
 		//--------------------------------------------------
-		// job 5: a cat's detail from the room
+		// a cat's detail from the room
 		//--------------------------------------------------
 		[Fact]
 		public void tapping_a_cat_opens_its_detail_and_closing_resumes_the_room()
@@ -237,7 +237,7 @@ namespace tests
 		}
 
 		//--------------------------------------------------
-		// job 6: the main menu
+		// the main menu
 		//--------------------------------------------------
 		[Fact]
 		public void menu_turns_off_the_current_form_button_and_closes()
@@ -261,7 +261,7 @@ namespace tests
 		}
 
 		//--------------------------------------------------
-		// job 7: the book
+		// the book
 		//--------------------------------------------------
 		[Fact]
 		public void book_pages_and_opens_met_cats_at_the_tapped_one()
@@ -301,7 +301,7 @@ namespace tests
 		}
 
 		//--------------------------------------------------
-		// job 8: settings
+		// settings
 		//--------------------------------------------------
 		[Fact]
 		public void settings_from_menu_reach_the_sound_at_once_and_are_saved_on_close()
@@ -322,7 +322,7 @@ namespace tests
 		}
 
 		//--------------------------------------------------
-		// job 9: history
+		// history
 		//--------------------------------------------------
 		[Fact]
 		public void history_from_menu_shows_the_history_text()
@@ -335,7 +335,7 @@ namespace tests
 		}
 
 		//--------------------------------------------------
-		// job 17: leaving during the visit
+		// leaving during the visit
 		//--------------------------------------------------
 		[Fact]
 		public void leaving_during_the_visit_returns_to_entry()
@@ -351,7 +351,7 @@ namespace tests
 		}
 
 		//--------------------------------------------------
-		// job 19: a pressed menu button is drawn over its neighbours
+		// a pressed menu button is drawn over its neighbours
 		//--------------------------------------------------
 		[Fact]
 		public void pressed_menu_button_becomes_last_sibling()
