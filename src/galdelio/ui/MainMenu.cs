@@ -9,7 +9,7 @@ namespace galdelio.ui {
     /// </summary>
     public class MainMenu : UIFormBase {
         readonly float MENU_TRANSITION_DELAY    = 0.1f;
-        readonly float MENU_TRANSITION_DULATION = 0.05f;
+        readonly float MENU_TRANSITION_DURATION = 0.05f;
 
         [SerializeField]
         CanvasGroup m_canvasGroup;
@@ -78,8 +78,8 @@ namespace galdelio.ui {
             m_canvasGroup.alpha = start;
             yield return new WaitForSeconds(MENU_TRANSITION_DELAY);
             float elapsed = 0f;
-            while(elapsed < MENU_TRANSITION_DULATION) {
-                var t = elapsed / MENU_TRANSITION_DULATION;
+            while(elapsed < MENU_TRANSITION_DURATION) {
+                var t = elapsed / MENU_TRANSITION_DURATION;
                 m_canvasGroup.alpha = ValteDorUtil.lerp(start, end, t);
                 elapsed += Time.deltaTime;
                 yield return null;
